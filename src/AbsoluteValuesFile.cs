@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Jalmevio.SWEdit.Utils;
 using System.Text.RegularExpressions;
 
@@ -36,7 +37,7 @@ namespace SWEdit
                             {
                                 // A missing token leaves an empty match value, so float.Parse
                                 // fails and the user is asked for the value.
-                                min = float.Parse(match.Value);
+                                min = float.Parse(match.Value, CultureInfo.InvariantCulture);
                             }
                             catch
                             {
@@ -47,7 +48,7 @@ namespace SWEdit
                             float max = 0;
                             try
                             {
-                                max = float.Parse(match.Value);
+                                max = float.Parse(match.Value, CultureInfo.InvariantCulture);
                             }
                             catch
                             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -247,7 +248,7 @@ namespace SWEdit
                                 // The backup value is the base for every method. Example with
                                 // backup 0.5 and NewValue 0.1: r gives (1 + 0.1) * 0.5 = 0.55, a
                                 // gives 0.6, and v gives 0.1.
-                                backupNumber = float.Parse(backupNumbers[i].Value);
+                                backupNumber = float.Parse(backupNumbers[i].Value, CultureInfo.InvariantCulture);
                             }
                             catch (FormatException formatException)
                             {
@@ -257,7 +258,7 @@ namespace SWEdit
 
                             try
                             {
-                                float newNumber = float.Parse(editParameterCommand.NewValue);
+                                float newNumber = float.Parse(editParameterCommand.NewValue, CultureInfo.InvariantCulture);
                                 switch (editParameterCommand.ChangeType.ToLower())
                                 {
                                     case "r":
@@ -287,7 +288,7 @@ namespace SWEdit
                                 // The log records the file's previous value, the new value and the
                                 // backup value on which the change is based.
                                 string oldValue = changeNumber.Value;
-                                changeNumber.Value = (newNumber).ToString();
+                                changeNumber.Value = (newNumber).ToString(CultureInfo.InvariantCulture);
                                 isReplaced = true;
                                 count++;
                                 Logger.WriteLine(string.Format("Parameter: '{0}'  |  Value: {{ New: '{2}'  Original: '{3}'  Old: '{1}' }}  |  File: '{4}'  |  Line: '{5}'", new object[]

@@ -65,7 +65,7 @@ namespace SWATFilesEditor
             set
             {
                 var valueType = ValueType;
-                double number = double.Parse(value, NumberStyles.Float, CultureInfo.CurrentCulture);
+                double number = double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
                 var text = valueType == ParameterValueType.Integer
                     ? Math.Round(number, MidpointRounding.AwayFromZero).ToString(CultureInfo.InvariantCulture)
                     : number.ToString(CultureInfo.InvariantCulture);

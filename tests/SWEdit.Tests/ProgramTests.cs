@@ -27,7 +27,7 @@ namespace SWEdit.Tests
             return folder;
         }
 
-        static string Run(string folder, string arguments)
+        static string Run(string folder, string arguments, string locale = "C")
         {
             var startInfo = new ProcessStartInfo("mono", "SWEdit.exe " + arguments)
             {
@@ -38,6 +38,7 @@ namespace SWEdit.Tests
             };
             // Without a display the error path's message box fails at once instead of waiting.
             startInfo.EnvironmentVariables.Remove("DISPLAY");
+            startInfo.EnvironmentVariables["LC_ALL"] = locale;
             using (var process = Process.Start(startInfo))
             {
                 var output = process.StandardOutput.ReadToEndAsync();
@@ -104,7 +105,8 @@ namespace SWEdit.Tests
             Assert.Contains(Path.Combine(folder, "Model.in"), File.ReadAllLines(Path.Combine(folder, "FolderMap.txt")));
 
             var firstRun = Snapshot(folder);
-            Run(folder, "");
+            // A locale with a decimal comma reads and writes the same files.
+            Run(folder, "", "de_DE.UTF-8");
             Assert.Equal(firstRun, Snapshot(folder));
         }
 
