@@ -351,7 +351,7 @@ namespace SWEdit
             Logger.WriteLine(string.Format("Modified Values:  {0} in {1} files",
                                                                       count, fileCount));
             Logger.WriteLine("");
-            Logger.WriteLine(MakeLoggLine("_", 200));
+            Logger.WriteLine(MakeLogLine("_", 200));
             Logger.WriteLine("");
 
             return files.Count;
@@ -360,7 +360,7 @@ namespace SWEdit
         /// <summary>
         /// Repeats s count times, e.g. 200 underscores for the separator line.
         /// </summary>
-        private string MakeLoggLine(string s, int count)
+        private string MakeLogLine(string s, int count)
         {
             StringBuilder returnString = new StringBuilder();
             for (int i = 0; i < count; i++)

@@ -132,10 +132,10 @@ namespace SWEdit
                 else
                 {
                     ConsoleWriter.WriteLine("Validating...");
-                    string[] missingFiled = null, redundantFields = null;
+                    string[] missingFields = null, redundantFields = null;
                     // Missing and redundant field lists are filled by reference but not used
                     // afterwards here.
-                    SwatFile.ValidateFiles(Application.StartupPath, ref missingFiled, ref redundantFields);
+                    SwatFile.ValidateFiles(Application.StartupPath, ref missingFields, ref redundantFields);
                 }
             }
             catch (Exception e)
