@@ -29,7 +29,7 @@ namespace SWEdit
                         try
                         {
                             Match match = Regex.Match(newLine, @"\S+");
-                            string parameterName = match.Value.ToString();
+                            string parameterName = match.Value;
                            
                             match = match.NextMatch();
                             float min = 0;

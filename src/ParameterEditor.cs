@@ -90,7 +90,7 @@ namespace SWEdit
                        
             if (editParameterCommand.HasFileName)
             {
-                fileNames.AddRange(new string[] { Path.Combine(applicationPath, string.Format("{0}.{1}", editParameterCommand.FileName, editParameterCommand.FileExtention)) });
+                fileNames.Add(Path.Combine(applicationPath, string.Format("{0}.{1}", editParameterCommand.FileName, editParameterCommand.FileExtention)));
             }
             else if (subbasins.Count > 0)
             {
@@ -288,7 +288,7 @@ namespace SWEdit
                                 // The log records the file's previous value, the new value and the
                                 // backup value on which the change is based.
                                 string oldValue = changeNumber.Value;
-                                changeNumber.Value = (newNumber).ToString(CultureInfo.InvariantCulture);
+                                changeNumber.Value = newNumber.ToString(CultureInfo.InvariantCulture);
                                 isReplaced = true;
                                 count++;
                                 Logger.WriteLine(string.Format("Parameter: '{0}'  |  Value: {{ New: '{2}'  Original: '{3}'  Old: '{1}' }}  |  File: '{4}'  |  Line: '{5}'", new object[]

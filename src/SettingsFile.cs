@@ -37,8 +37,7 @@ namespace SWEdit
                 // A value "2012" becomes "v2012" for the enum name; any value that fails to parse
                 // falls back to v2012.
                 var version = ReadValue(SWATVersion_LineNumber).ToLower();
-                string TargetVersion = "v" + version;
-                SWATVersion = (SWATVersion)Enum.Parse(typeof(SWATVersion), TargetVersion);
+                SWATVersion = (SWATVersion)Enum.Parse(typeof(SWATVersion), "v" + version);
             }
             catch
             {

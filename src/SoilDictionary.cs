@@ -12,7 +12,7 @@ namespace SWEdit
     public class SoilDictionary
     {
         IResultWriter resultWriter;
-        Jalmevio.SWEdit.Utils.CaseInsensitiveStringDictionary<string> soils = new CaseInsensitiveStringDictionary<string>();
+        CaseInsensitiveStringDictionary<string> soils = new CaseInsensitiveStringDictionary<string>();
         string soilFilesPath = "";
 
         public SoilDictionary(string soilFilesPath, IResultWriter resultWriter)
